@@ -23,7 +23,7 @@ internal sealed class AreaDisplay {
 	readonly Sprite[,] back;
 	internal readonly Sprite[] Goals;
 	internal readonly Sprite[] Doors;
-	internal readonly Rectangle[] Walls;
+	internal readonly RectangleF[] Walls;
 	internal readonly Tuple<int, Sprite>[] Items;
 	internal readonly TrapState[] Traps;
 	internal readonly CharacterState Player;
@@ -83,7 +83,7 @@ internal sealed class AreaDisplay {
 		}
 
 		// 壁情報を作成
-		this.Walls = new Rectangle[areaData.Wall.Length];
+		this.Walls = new RectangleF[areaData.Wall.Length];
 		for(int i = 0; i < this.Walls.Length; i++) {
 			this.Walls[i].X = areaData.Wall[i].X;
 			this.Walls[i].Y = areaData.Wall[i].Y;

@@ -3,7 +3,7 @@ namespace WitchTravel.Game
     using System;
     using SharpDX;
     using WitchTravel.GUI;
-    using WitchTravel.GUI.Display;
+    using static WitchTravel.GUI.Display;
     using WitchTravel.Resource;
 
     /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using SharpDX;
 using WitchTravel.GUI;
-using WitchTravel.GUI.Display;
+using static WitchTravel.GUI.Display;
 using WitchTravel.Resource;
 using SpriteDirection = WitchTravel.GUI.Sprite.SpriteDirection;
 
@@ -362,12 +362,12 @@ namespace WitchTravel.Game
 		/// <param name="shot"></param>
 		private void ChangePlayerCrossPosition(ShotState shot)
 		{
-			if (PressMoveKey == MoveKey.MoveUp)
+			if (PressMoveKey == MoveKey.Up)
 			{
 				shot.Y -= 20;
 				shot.StartPointFlag = 1;
 			}
-			else if (PressMoveKey == MoveKey.MoveDown)
+			else if (PressMoveKey == MoveKey.Down)
 			{
 				shot.Y += 20;
 				shot.StartPointFlag = 2;
@@ -2327,16 +2327,16 @@ namespace WitchTravel.Game
 					switch (key)
 					{
 						//左右
-						case MoveKey.MoveLeft:
+						case MoveKey.Left:
 							chara.Direction = SpriteDirection.Left;
 							CharaMove(chara, 3, 0, 1);
 							break;
-						case MoveKey.MoveRight:
+						case MoveKey.Right:
 							chara.Direction = SpriteDirection.Right;
 							CharaMove(chara, 3, 0, 1);
 							break;
 						//上を押すとエリアの出入り口があるかチェック
-						case MoveKey.MoveUp:
+						case MoveKey.Up:
 							//ゴールチェック
 							foreach (AreaInfo.GoalObject goal in this.areaData.Goal)
 							{

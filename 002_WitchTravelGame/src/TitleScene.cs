@@ -4,7 +4,7 @@ namespace WitchTravel.Game
     using System.Drawing;
     using SharpDX;
     using WitchTravel.GUI;
-    using WitchTravel.GUI.Display;
+    using static WitchTravel.GUI.Display;
     using WitchTravel.Resource;
 
     /// <summary>
