@@ -85,9 +85,9 @@ namespace SharpDX.Direct2D1
                 }
             }
             // Holds the loop to about 60 frames a second, as a present that waits for vsync does.
-            var wait = nextFrame - DateTime.Now;
-            if (wait > TimeSpan.Zero) System.Threading.Thread.Sleep(wait);
-            nextFrame = DateTime.Now > nextFrame + TimeSpan.FromSeconds(1) ? DateTime.Now : nextFrame + TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
+            var now = DateTime.Now;
+            if (nextFrame > now) System.Threading.Thread.Sleep(nextFrame - now); else nextFrame = now;
+            nextFrame += TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60);
         }
 
         public void Clear(Color4? color)
@@ -127,10 +127,9 @@ namespace SharpDX.Direct2D1
             graphics.InterpolationMode = interpolationMode == BitmapInterpolationMode.Linear ? InterpolationMode.Bilinear : InterpolationMode.NearestNeighbor;
             var attributes = new ImageAttributes();
             attributes.SetColorMatrix(new ColorMatrix { Matrix33 = opacity });
-            attributes.SetWrapMode(WrapMode.TileFlipXY);
             var d = destinationRectangle;
-            graphics.DrawImage(bitmap.GdiBitmap, new[] { new System.Drawing.PointF(d.Left, d.Top), new System.Drawing.PointF(d.Right, d.Top), new System.Drawing.PointF(d.Left, d.Bottom) },
-                new System.Drawing.RectangleF(sourceRectangle.X, sourceRectangle.Y, sourceRectangle.Width, sourceRectangle.Height), System.Drawing.GraphicsUnit.Pixel, attributes);
+            graphics.DrawImage(bitmap.GdiBitmap, System.Drawing.Rectangle.Round(new System.Drawing.RectangleF(d.X, d.Y, d.Width, d.Height)),
+                sourceRectangle.X, sourceRectangle.Y, sourceRectangle.Width, sourceRectangle.Height, System.Drawing.GraphicsUnit.Pixel, attributes);
             attributes.Dispose();
         }
 

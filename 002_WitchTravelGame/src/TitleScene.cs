@@ -51,7 +51,7 @@ namespace WitchTravel.Game
             this.title.Y = 10;
 
             this.copyright = new TextWriter(Display);
-            this.copyright.SetText("(C) gallera 2014", Brushes.White);
+            this.copyright.SetText(Program.Copyright, Brushes.White);
             this.copyright.X = 20;
             this.copyright.Y = 410;
 

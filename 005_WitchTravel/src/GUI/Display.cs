@@ -39,7 +39,8 @@ namespace WitchTravel.GUI {
 			keyboard.Acquire();
 
 			// MiniRender
-			this.Render = new MiniRender.Direct2D1.Renderer2D1(windowHandle, size);
+			var dpi = MiniRender.Direct2D1.Renderer2D1.GetDPI(Config.ConfigData.Instance.DisplayScale);
+			this.Render = new MiniRender.Direct2D1.Renderer2D1(windowHandle, size, dpi.Width, dpi.Height);
 			// 描画専用のコンテキストコンテキスト
 			dc = new DrawingContext(this);
 		}
