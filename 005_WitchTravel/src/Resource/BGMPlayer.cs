@@ -93,14 +93,15 @@ namespace WitchTravel.Resource {
 			if (this.bgmNumber != num) {
 				if (exe != null) {
 					var bgmPath = ResourceLoader.GetOutSideResourcePath("BGM", "bgm" + num + ".mid");
-					// Kill stops the old track first, so its Exited handler restarts it.
+					// Stop ends the old track first, with its Exited restart turned off.
 					if (bgmNumber != StopNumber) {
-						exe.Kill();
+						Stop();
 					}
 					if (System.IO.File.Exists(bgmPath)) {
-						exe.EnableRaisingEvents = true;
 						exe.StartInfo.Arguments = bgmPath;
 						exe.Start();
+						// Turned on once the new track runs, so only its own exit restarts it.
+						exe.EnableRaisingEvents = true;
 						this.bgmNumber = num;
 					} else Stop();
 				}
