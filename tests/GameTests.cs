@@ -265,6 +265,7 @@ namespace WitchTravel.Game.Tests
         {
             var display = Start();
             Assert.Equal(new[] { "bgm0.mid" }, WaitPlaying("bgm0.mid"));
+            BGMPlayer.Instance.Stop();
             var stage = Play(display, 0);
             Assert.Equal(new[] { "bgm4.mid" }, WaitPlaying("bgm4.mid"));
             CharacterState.Player.NowHp = 0;
@@ -275,6 +276,7 @@ namespace WitchTravel.Game.Tests
         static string[] WaitPlaying(string track)
         {
             for (int i = 0; i < 40 && !(Playing().Length == 1 && Playing()[0] == track); i++) Thread.Sleep(50);
+            Thread.Sleep(300);
             return Playing();
         }
     }
