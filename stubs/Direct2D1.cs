@@ -14,9 +14,9 @@ namespace SharpDX.Direct2D1
     public enum TextAntialiasMode { Default, Aliased }
     public enum BitmapInterpolationMode { NearestNeighbor, Linear }
     public enum AlphaMode { Premultiplied }
-    public enum ExtendMode { Clamp, Wrap, Mirror }
-    public enum FigureBegin { Filled, Hollow }
-    public enum FigureEnd { Open, Closed }
+    public enum ExtendMode { Clamp }
+    public enum FigureBegin { Filled }
+    public enum FigureEnd { Closed }
 
     public struct RenderTargetProperties { public float DpiX, DpiY; }
     public struct HwndRenderTargetProperties { public IntPtr Hwnd; public Size2 PixelSize; }
@@ -265,17 +265,12 @@ namespace SharpDX.Direct2D1
     public class GeometrySink
     {
         readonly PathGeometry geometry;
-        bool closed;
         internal GeometrySink(PathGeometry geometry) { this.geometry = geometry; }
 
-        void Add(params Vector2[] points)
-        {
-            if (closed) throw new InvalidOperationException("The sink is closed.");
-            geometry.Points.AddRange(points);
-        }
+        void Add(params Vector2[] points) { geometry.Points.AddRange(points); }
         public void BeginFigure(Vector2 startPoint, FigureBegin figureBegin) { Add(startPoint); }
         public void EndFigure(FigureEnd figureEnd) { }
-        public void Close() { closed = true; }
+        public void Close() { }
         public void AddArc(ArcSegment arc) { Add(arc.Point); }
         public void AddBezier(BezierSegment bezier) { Add(bezier.Point1, bezier.Point2, bezier.Point3); }
         public void AddBeziers(BezierSegment[] beziers) { foreach (var b in beziers) AddBezier(b); }
