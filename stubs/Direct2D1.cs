@@ -262,7 +262,7 @@ namespace SharpDX.Direct2D1
         public void Dispose() { }
     }
 
-    public class GeometrySink
+    public class GeometrySink : IDisposable
     {
         readonly PathGeometry geometry;
         internal GeometrySink(PathGeometry geometry) { this.geometry = geometry; }
@@ -278,6 +278,7 @@ namespace SharpDX.Direct2D1
         public void AddQuadraticBeziers(QuadraticBezierSegment[] beziers) { foreach (var b in beziers) AddQuadraticBezier(b); }
         public void AddLine(Vector2 point) { Add(point); }
         public void AddLines(Vector2[] points) { Add(points); }
+        public void Dispose() { }
     }
 }
 

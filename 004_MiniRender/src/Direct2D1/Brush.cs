@@ -193,9 +193,10 @@ namespace MiniRender.Direct2D1
         }
 
         /// <summary>
-        /// Redraws the source onto a new 32-bit ARGB bitmap so that any source pixel format
-        /// (indexed, 24-bit and so on) reaches Direct2D in one known layout. Format32bppArgb is
-        /// stored in memory as B,G,R,A bytes, which is the order B8G8R8A8 expects.
+        /// Redraws the source onto a new 32-bit premultiplied ARGB bitmap so that any source pixel
+        /// format (indexed, 24-bit and so on) reaches Direct2D in one known layout.
+        /// Format32bppPArgb is stored in memory as premultiplied B,G,R,A bytes, which is what
+        /// B8G8R8A8 with AlphaMode.Premultiplied expects.
         /// </summary>
         private void Init(Renderer2D1 render, System.Drawing.Bitmap bitmap)
         {
@@ -204,15 +205,15 @@ namespace MiniRender.Direct2D1
             System.Drawing.Imaging.BitmapData bmpdat = null;
             BitmapProperties prop = new BitmapProperties();
 
-            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height))
+            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(bitmap.Width, bitmap.Height, System.Drawing.Imaging.PixelFormat.Format32bppPArgb))
             using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
             {
                 // Draws at the source's pixel size, so the copy is one to one and not scaled by
                 // the source's own DPI.
                 g.DrawImage(bitmap, 0, 0, size.Width, size.Height);
-                // ARGB
+                // PARGB
                 bmpdat = bmp.LockBits(new System.Drawing.Rectangle(new System.Drawing.Point(0, 0), bitmap.Size),
-                    System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                    System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format32bppPArgb);
                 prop.PixelFormat = new SharpDX.Direct2D1.PixelFormat(SharpDX.DXGI.Format.B8G8R8A8_UNorm, SharpDX.Direct2D1.AlphaMode.Premultiplied);
                 // The stream spans Stride * Height bytes, for example 400 * 100 = 40000 for a
                 // 100x100 image. Stride is passed again so that Direct2D steps rows the same way

@@ -36,9 +36,10 @@ namespace MiniRender.Direct2D1
         public void End(SharpDX.Direct2D1.FigureEnd option)
         {
             creator.EndFigure(option);
-            // After Close the sink accepts no more segments. Bounds and drawing should only be
-            // used once End has run.
+            // After Close the sink accepts no more segments and is released. Bounds and drawing
+            // should only be used once End has run.
             creator.Close();
+            creator.Dispose();
         }
 
         public void AddArc(SharpDX.Direct2D1.ArcSegment arc)

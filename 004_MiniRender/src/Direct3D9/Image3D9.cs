@@ -15,9 +15,9 @@ namespace MiniRender.Direct3D9
         /// <param name="fileName">画像のファイル名(パス)を指定してください。</param>
         public Image3D9(Renderer3D9 render, string fileName)
         {
-            // FileMode.Open throws if the file does not exist; the stream is closed after the
-            // texture has been built from it.
-            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open))
+            // FileMode.Open throws if the file does not exist; the file is only read, and the
+            // stream is closed after the texture has been built from it.
+            using (System.IO.FileStream fs = new System.IO.FileStream(fileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
             {
                 Init(render, fs);
             }
