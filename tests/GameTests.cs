@@ -34,6 +34,16 @@ namespace WitchTravel.Game.Tests
         }
 
         [Fact]
+        public void EmptyTextIsKeptWithoutAnImage()
+        {
+            var writer = new TextWriter(Start());
+            writer.SetText("a", System.Drawing.Brushes.White);
+            writer.SetText("", System.Drawing.Brushes.White);
+            Assert.Equal("", writer.GetText());
+            Assert.Null(Field<MiniRender.Direct2D1.Image2D1>(writer, "image"));
+        }
+
+        [Fact]
         public void TitleMenuWrapsAndStartsOrContinues()
         {
             var display = Start();

@@ -49,6 +49,7 @@ namespace WitchTravel.Resource
                 }
 
                 instance.Array = new ReadOnlyCollection<AreaData>(list);
+                instance.AreaCount = list.Count;
                 // Instance is replaced only after every map has parsed, so a failing map leaves
                 // the previous Instance in place.
                 AreaInfo.Instance = instance;
@@ -77,6 +78,7 @@ namespace WitchTravel.Resource
                 }
 
                 instance.Array = new ReadOnlyCollection<AreaData>(list);
+                instance.AreaCount = list.Count;
                 AreaInfo.Instance = instance;
             }
         }

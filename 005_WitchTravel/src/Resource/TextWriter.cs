@@ -67,11 +67,9 @@ namespace WitchTravel.Resource {
 		/// </summary>
 		public void SetText(string text, System.Drawing.Brush brush) {
 			// 画像として取得
-			if (text != null) {
+			if (!string.IsNullOrEmpty(text)) {
 				// テキストのサイズを測る
 				var size = System.Windows.Forms.TextRenderer.MeasureText(text, useFont);
-				// MeasureText on an empty string gives zero width, and a zero-sized Bitmap throws
-				// ArgumentException.
 				using (var bitmap = new System.Drawing.Bitmap(size.Width, size.Height)) {
 					// 描画
 					using (var graphics = System.Drawing.Graphics.FromImage(bitmap)) {
@@ -81,7 +79,8 @@ namespace WitchTravel.Resource {
 					}
 				}
 			} else {
-				// A null text clears the image so DrawText draws nothing.
+				// A null or empty text clears the image so DrawText draws nothing; an empty text
+				// measures zero wide, and a zero-sized Bitmap throws ArgumentException.
 				image = null;
 			}
 			this.text = text;
