@@ -147,7 +147,9 @@ namespace WitchTravel.Config
             ConfigData.Instance.Save();
             Console.WriteLine();
             Console.WriteLine("設定を終了します");
-            // Waits for one key so the message stays visible before the console closes.
+            // Drops the keys already waiting, such as the bindings that DirectInput read, then
+            // waits for one key so the message stays visible before the console closes.
+            while (Console.KeyAvailable) Console.ReadKey(true);
             Console.ReadKey(true);
         }
     }
