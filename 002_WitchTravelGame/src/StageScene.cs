@@ -517,6 +517,8 @@ namespace WitchTravel.Game
 							}
 						}
 					}
+					//消えた弾は他の敵に当たらない
+					break;
 				}
 			}
 		}
