@@ -67,7 +67,7 @@ internal sealed class AreaDisplay {
 		//ゴール情報を作成
 		this.Goals = new Sprite[areaData.Goal.Count()];
 		for(int i = 0; i < this.Goals.Length; i++) {
-			BitmapResource bitmap = BitmapResource.Array[30];
+			BitmapResource bitmap = BitmapResource.Array[BitmapResource.Goal];
 			this.Goals[i] = new Sprite(bitmap);
 			this.Goals[i].X = areaData.Goal[i].X;
 			this.Goals[i].Y = areaData.Goal[i].Y;
@@ -76,7 +76,7 @@ internal sealed class AreaDisplay {
 		//ドア情報を作成
 		this.Doors = new Sprite[areaData.Door.Count()];
 		for(int i = 0; i < this.Doors.Length; i++) {
-			BitmapResource bitmap = BitmapResource.Array[29];
+			BitmapResource bitmap = BitmapResource.Array[BitmapResource.Door];
 			this.Doors[i] = new Sprite(bitmap);
 			this.Doors[i].X = areaData.Door[i].X;
 			this.Doors[i].Y = areaData.Door[i].Y;
@@ -160,7 +160,7 @@ internal sealed class AreaDisplay {
 			if(trap != null) {
 				// Trap id 5 is still drawn while the area is dark; other traps, tiles, enemies,
 				// items and enemy shots are hidden.
-				if(LightTime > 0 || trap.Id == 5) trap.Draw(dc);
+				if(LightTime > 0 || trap.Id == TrapData.LightSwitch) trap.Draw(dc);
 			}
 		}
 

@@ -59,7 +59,7 @@ internal sealed class CharacterState {
 
 		res.Id = -1;
 		res.BodySprites = new Sprite[1];
-		res.BodySprites[0] = new Sprite(BitmapResource.Array[2]);
+		res.BodySprites[0] = new Sprite(BitmapResource.Array[BitmapResource.Player]);
 		res.weakNum = 0;
 
 		return res;
@@ -73,7 +73,7 @@ internal sealed class CharacterState {
 		res.Id = id;
 		// Id 7 is built from four stacked segments that share one bitmap; segment 1 shows frame 1
 		// and is the weak point.
-		if(id == 7) {
+		if(id == EnemyData.WormMan) {
 			res.BodySprites = new Sprite[4];
 			for(int i = 0; i < res.BodySprites.Length; i++) {
 				res.BodySprites[i] = new Sprite(BitmapResource.Array[BitmapResource.Enemy.GetNumber(id)]);
@@ -82,7 +82,7 @@ internal sealed class CharacterState {
 					res.weakNum = i;
 				}
 			}
-		}else if(id == 5 || id == 11) {
+		}else if(id == EnemyData.SpearMan || id == EnemyData.LadyKnight) {
 			//骸骨と黒猫
 			res.BodySprites = new Sprite[1];
 			res.BodySprites[0] = new Sprite(BitmapResource.Array[BitmapResource.Enemy.GetNumber(id)]);
@@ -182,7 +182,7 @@ internal sealed class CharacterState {
 
 			// While alive, id 7 collides as a vertical column; once dead it lies flat and the box
 			// spans the segment widths horizontally.
-			if(this.Id == 7) {
+			if(this.Id == EnemyData.WormMan) {
 				if(!IsDead) {
 					res.X = this.BodySprites[0].X;
 					res.Y = this.BodySprites[0].Y;
@@ -286,7 +286,7 @@ internal sealed class CharacterState {
 		for(int i = 0; i < this.BodySprites.Length; i++) {
 			// The dead id 7 segments are laid out sideways at 20 spacing from the first one, and
 			// the weak segment gets frame 3, the others frame 2.
-			if(Id != 7) {
+			if(Id != EnemyData.WormMan) {
 				dc.DrawSprite(this.BodySprites[i]);
 			} else {
 				if(!this.IsDead) {

@@ -80,9 +80,9 @@ namespace WitchTravel.Game
 
             set
             {
-                // For image 53 the sprite keeps its drawn direction while the logical direction
-                // still changes, so code reading Direction sees the new value.
-                if (this.Id != 53)
+                // For the bomb image the sprite keeps its drawn direction while the logical
+                // direction still changes, so code reading Direction sees the new value.
+                if (this.Id != BitmapResource.Bomb)
                 {
                     this.sprite.Direction = value;
                 }

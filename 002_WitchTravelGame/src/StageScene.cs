@@ -47,7 +47,7 @@ namespace WitchTravel.Game
 			//表示関係の初期化
 			this.title = new TextWriter(this.Display);
 			//チュートリアルエリアじゃなかったら
-			if (StageClearFlag.NowStageNumber != -1){
+			if (StageClearFlag.NowStageNumber != StageClearFlag.CustomStageNumber){
 				this.title.SetText(StageData.Array[StageClearFlag.NowStageNumber].Name, System.Drawing.Brushes.White);
 			}
 			this.title.X = 25;
@@ -58,7 +58,7 @@ namespace WitchTravel.Game
 			// at or below MaxHp.
 			for (int i = 0; i < this.playerLifes.Length; i++)
 			{
-				Sprite s = new Sprite(BitmapResource.Array[1]);
+				Sprite s = new Sprite(BitmapResource.Array[BitmapResource.Life]);
 				this.playerLifes[i] = s;
 				// Spaced by sprite width plus 5 px. With a width of 16: 25, 46, 67 and so on.
 				this.playerLifes[i].X = 25 + i * (s.Width + 5);
@@ -177,7 +177,7 @@ namespace WitchTravel.Game
 					//設置場所を空にする
 					this.areaDisplay.Items[i] = null;
 					//HPを回復
-					if (item.Item1 == 0)
+					if (item.Item1 == ItemData.Heel)
 					{
 						this.areaDisplay.Player.NowHp++;
 					}
@@ -204,55 +204,55 @@ namespace WitchTravel.Game
 			switch (enemy.Id)
 			{
 				//ジャンピング解き放ち受け
-				case 0: sprNum = 2; break;
+				case EnemyData.Jumper: sprNum = 2; break;
 				/// ネズミ
-				case 1: sprNum = 2; break;
+				case EnemyData.Rat: sprNum = 2; break;
 				/// 太猫
-				case 2: sprNum = 2; break;
+				case EnemyData.FatCat: sprNum = 2; break;
 				/// 鳥
-				case 3: sprNum = 2; break;
+				case EnemyData.Bird: sprNum = 2; break;
 				/// ネズミ
-				case 4: sprNum = 2; break;
+				case EnemyData.NeedleRat: sprNum = 2; break;
 				/// 槍兵
-				case 5: sprNum = 2; break;
+				case EnemyData.SpearMan: sprNum = 2; break;
 				/// スライム
-				case 6: sprNum = 4; break;
+				case EnemyData.Slime: sprNum = 4; break;
 				/// ドラゴン
-				case 8: sprNum = 2; break;
+				case EnemyData.Dragon: sprNum = 2; break;
 				/// 青いドラゴン
-				case 9: sprNum = 3; break;
+				case EnemyData.BlueDragon: sprNum = 3; break;
 				/// 女ソード男
-				case 10: sprNum = 3; break;
+				case EnemyData.LadySwordMan: sprNum = 3; break;
 				/// 女騎士
-				case 11: sprNum = 2; break;
+				case EnemyData.LadyKnight: sprNum = 2; break;
 				/// ミニ少女
-				case 12: sprNum = 3; break;
+				case EnemyData.MiniGirl: sprNum = 3; break;
 				/// ダッシュ少女
-				case 13: sprNum = 3; break;
+				case EnemyData.DashGirl: sprNum = 3; break;
 				/// 廃れた少女
-				case 14: sprNum = 4; break;
+				case EnemyData.RuinGirls: sprNum = 4; break;
 				/// バンシー
-				case 15: sprNum = 3; break;
+				case EnemyData.Banshee: sprNum = 3; break;
 				/// ゾンビー
-				case 16: sprNum = 2; break;
+				case EnemyData.Zombie: sprNum = 2; break;
 				/// 燃える魂
-				case 17: sprNum = 1; break;
+				case EnemyData.FireSoul: sprNum = 1; break;
 				/// 吐くもの
-				case 18: sprNum = 3; break;
+				case EnemyData.Vomiter: sprNum = 3; break;
 				/// ボンバー男
-				case 19: sprNum = -1; break;
+				case EnemyData.BomberMan: sprNum = -1; break;
 				/// ゴーレム
-				case 20: sprNum = 2; break;
+				case EnemyData.Golem: sprNum = 2; break;
 				/// スライムボス
-				case 21: sprNum = 3; break;
+				case EnemyData.BossSlime: sprNum = 3; break;
 				/// ゾンビボス
-				case 22: sprNum = 2; break;
+				case EnemyData.BossZombie: sprNum = 2; break;
 				/// ドラゴンボス
-				case 23: sprNum = 3; break;
+				case EnemyData.BossDragon: sprNum = 3; break;
 				/// バンシーボス
-				case 24: sprNum = 3; break;
+				case EnemyData.BossBanshee: sprNum = 3; break;
 				/// デーモンボス
-				case 25: sprNum = 3; break;
+				case EnemyData.BossDemon: sprNum = 3; break;
 
 				default:
 					break;
@@ -441,7 +441,7 @@ namespace WitchTravel.Game
 				if (trap.Rect.Intersects(shot.Rect))
 				{
 					//ブロック以外には聞かない
-					if (trap.Id == 0)
+					if (trap.Id == TrapData.BreakingBlock)
 					{
 						this.areaDisplay.Traps[i] = null;
 						//弾消す
@@ -470,7 +470,7 @@ namespace WitchTravel.Game
 					switch (chara.Id)
 					{
 						/// 女ソード男
-						case 10:
+						case EnemyData.LadySwordMan:
 							// Id 10 takes damage only while Pattern is 1, which LadySwordManAction
 							// sets while it is winding up an attack.
 							if (chara.Pattern == 1)
@@ -479,7 +479,7 @@ namespace WitchTravel.Game
 							}
 							break;
 						/// 女騎士
-						case 11:
+						case EnemyData.LadyKnight:
 							// Id 11 takes damage only from shots travelling the same way it faces,
 							// meaning from behind.
 							if (chara.Direction == shot.Direction)
@@ -669,13 +669,13 @@ namespace WitchTravel.Game
 				}
 				// The trap-id shot is the moving star platform. It has its own movement and never
 				// goes through the player-damage test.
-				if (shot.Id != BitmapResource.Trap.GetNumber(3))
+				if (shot.Id != BitmapResource.Trap.GetNumber(TrapData.MoveStar))
 				{
 					//行動パターン加算
 					shot.Pattern++;
 					//弾丸番号の判定
-					if (shot.Id == 53) EnemyBombAction(shot);
-					else if (shot.Id == 54) EnemyExplosionAction(shot);
+					if (shot.Id == BitmapResource.Bomb) EnemyBombAction(shot);
+					else if (shot.Id == BitmapResource.Explosion) EnemyExplosionAction(shot);
 					else if (shot.Id == BitmapResource.EnemyShot.GetNumber(1)) EnemyShot1Action(shot);
 					else if (shot.Id == BitmapResource.EnemyShot.GetNumber(2)) EnemyShot2Action(shot);
 					else if (shot.Id == BitmapResource.EnemyShot.GetNumber(3)) EnemyShot3Action(shot);
@@ -745,17 +745,17 @@ namespace WitchTravel.Game
 				if (player.BodyRect.Intersects(weapon))
 				{
 					//爆発呼び出し
-					if (shot.Id == 53)
+					if (shot.Id == BitmapResource.Bomb)
 					{
-						// Bomb id 53 spawns explosion id 54 offset 20 px up and left of the bomb,
+						// A bomb spawns an explosion offset 20 px up and left of the bomb,
 						// so the blast is centred over it.
-						ShotState bomb = new ShotState(54, shot.Power);
+						ShotState bomb = new ShotState(BitmapResource.Explosion, shot.Power);
 						bomb.X = shot.X - 20;
 						bomb.Y = shot.Y - 20;
 						this.areaDisplay.EnemyShot.Add(bomb);
 					}
 					//爆発以外は削除
-					if(shot.Id!=54)this.areaDisplay.EnemyShot.Remove(shot);
+					if(shot.Id!=BitmapResource.Explosion)this.areaDisplay.EnemyShot.Remove(shot);
 					player.StopTime = 100;
 					player.NowHp -= shot.Power;
 				}
@@ -788,7 +788,7 @@ namespace WitchTravel.Game
 				{
 					//爆発呼び出し
 					{
-						ShotState bomb = new ShotState(54, shot.Power);
+						ShotState bomb = new ShotState(BitmapResource.Explosion, shot.Power);
 						bomb.X = shot.X - 20;
 						bomb.Y = shot.Y - 20;
 						this.areaDisplay.EnemyShot.Add(bomb);
@@ -808,15 +808,15 @@ namespace WitchTravel.Game
 				{
 					// Bombs explode on trap blocks 0 and 7, but only block 0 is removed. The early
 					// return stops using the removed bomb.
-					if (trap.Id == 0 || trap.Id == 7)
+					if (trap.Id == TrapData.BreakingBlock || trap.Id == TrapData.Burner)
 					{
 						//爆発呼び出し
 						{
-							ShotState bomb = new ShotState(54, shot.Power);
+							ShotState bomb = new ShotState(BitmapResource.Explosion, shot.Power);
 							bomb.X = shot.X - 20;
 							bomb.Y = shot.Y - 20;
 							//通常地形は消去
-							if(trap.Id==0)this.areaDisplay.Traps[i] = null;
+							if(trap.Id == TrapData.BreakingBlock)this.areaDisplay.Traps[i] = null;
 							this.areaDisplay.EnemyShot.Add(bomb);
 						}
 						this.areaDisplay.EnemyShot.Remove(shot);
@@ -845,7 +845,7 @@ namespace WitchTravel.Game
 				//罠がなければ
 				if (trap == null) continue;
 				// Only trap id 0 blocks are destroyed by explosions. Id 7 is never removed here.
-				if (trap.Id == 0)
+				if (trap.Id == TrapData.BreakingBlock)
 				{
 					if (trap.Rect.Intersects(shot.Rect))
 					{
@@ -969,82 +969,82 @@ namespace WitchTravel.Game
 					switch (chara.Id)
 					{
 						//ジャンピング解き放ち受け
-						case 0: JumperAction(chara); 
+						case EnemyData.Jumper: JumperAction(chara); 
 							break;
 						/// ネズミ
-						case 1: RatAction(chara); 
+						case EnemyData.Rat: RatAction(chara); 
 							break;
 						/// 太猫
-						case 2: FatCatAction(chara); 
+						case EnemyData.FatCat: FatCatAction(chara); 
 							break;
 						/// 鳥
-						case 3: BirdAction(chara); 
+						case EnemyData.Bird: BirdAction(chara); 
 							break;
 						/// ネズミ
-						case 4: NeedleRatAction(chara);
+						case EnemyData.NeedleRat: NeedleRatAction(chara);
 							break;
 						/// 槍兵
-						case 5: SpearManAction(chara);
+						case EnemyData.SpearMan: SpearManAction(chara);
 							break;
 						/// スライム
-						case 6: SlimeAction(chara);
+						case EnemyData.Slime: SlimeAction(chara);
 							break;
 						/// ワーム戦士
-						case 7: WormManAction(chara);
+						case EnemyData.WormMan: WormManAction(chara);
 							break;
 						/// ドラゴン
-						case 8: DragonAction(chara);
+						case EnemyData.Dragon: DragonAction(chara);
 							break;
 						/// 青いドラゴン
-						case 9: BlueDragonAction(chara);
+						case EnemyData.BlueDragon: BlueDragonAction(chara);
 							break;
 						/// 女ソード男
-						case 10: LadySwordManAction(chara);
+						case EnemyData.LadySwordMan: LadySwordManAction(chara);
 							break;
 						/// 女騎士
-						case 11: LadyKnightAction(chara);
+						case EnemyData.LadyKnight: LadyKnightAction(chara);
 							break;
 						/// ミニ少女
-						case 12: MiniGirlAction(chara);
+						case EnemyData.MiniGirl: MiniGirlAction(chara);
 							break;
 						/// ダッシュ少女
-						case 13: DashGirlAction(chara);
+						case EnemyData.DashGirl: DashGirlAction(chara);
 							break;
 						/// 廃れた少女
-						case 14: RuinGirlsAction(chara);
+						case EnemyData.RuinGirls: RuinGirlsAction(chara);
 							break;
 						/// バンシー
-						case 15: BansheeAction(chara);
+						case EnemyData.Banshee: BansheeAction(chara);
 							break;
 						/// ゾンビー
-						case 16: ZombieAction(chara);
+						case EnemyData.Zombie: ZombieAction(chara);
 							break;
 						/// 燃える魂
-						case 17: FireSoulAction(chara);
+						case EnemyData.FireSoul: FireSoulAction(chara);
 							break;
 						/// 吐くもの
-						case 18: VomiterAction(chara);
+						case EnemyData.Vomiter: VomiterAction(chara);
 							break;
 						/// ボンバー男
-						case 19: BomberManAction(chara);
+						case EnemyData.BomberMan: BomberManAction(chara);
 							break;
 						/// ゴーレム
-						case 20: GolemAction(chara);
+						case EnemyData.Golem: GolemAction(chara);
 							break;
 						/// スライムボス
-						case 21: BossSlimeAction(chara);
+						case EnemyData.BossSlime: BossSlimeAction(chara);
 							break;
 						/// ゾンビボス
-						case 22: BossZombieAction(chara);
+						case EnemyData.BossZombie: BossZombieAction(chara);
 							break;
 						/// ドラゴンボス
-						case 23: BossDragonAction(chara);
+						case EnemyData.BossDragon: BossDragonAction(chara);
 							break;
 						/// バンシーボス
-						case 24: BossBansheeAction(chara);
+						case EnemyData.BossBanshee: BossBansheeAction(chara);
 							break;
 						/// デーモンボス
-						case 25: BossDemonAction(chara);
+						case EnemyData.BossDemon: BossDemonAction(chara);
 							break;
 
 						default: throw new NotImplementedException(chara.Id + "番の敵はありません");
@@ -1053,16 +1053,16 @@ namespace WitchTravel.Game
 				else
 				{
 					//もう一回だけ出すために消したオブジェは排除
-					if (chara.Id != 7)
+					if (chara.Id != EnemyData.WormMan)
 					{
 						//描画を死んじゃった絵に
 						EnemyDeadImage(chara);
 						//ささってたら当たり判定
-						if (chara.Id == 4)
+						if (chara.Id == EnemyData.NeedleRat)
 						{
 							CharaAndTargetHitTest(chara, this.areaDisplay.Player);
 						}
-						else if (chara.Id == 19)
+						else if (chara.Id == EnemyData.BomberMan)
 						{
 							if (chara.EquipShot != null)
 							{
@@ -1702,7 +1702,7 @@ namespace WitchTravel.Game
 			else if (enemy.Pattern == 180)
 			{
 				//弾を設置
-				ShotState shot = new ShotState(53, 3);
+				ShotState shot = new ShotState(BitmapResource.Bomb, 3);
 				// The bomb is added to EnemyShot now but held by HasCheck. It is positioned over
 				// the enemy each frame until frame 200 releases it.
 				shot.HasCheck = true;
@@ -1894,7 +1894,7 @@ namespace WitchTravel.Game
 			// EnemyAction's dead branch when the enemy dies.
 			if (enemy.EquipShot == null)
 			{
-				shot = new ShotState(53, 3);
+				shot = new ShotState(BitmapResource.Bomb, 3);
 				shot.HasCheck = true;
 				enemy.EquipShot = shot;
 			}
@@ -2458,14 +2458,14 @@ namespace WitchTravel.Game
 				//罠の行動
 				switch (trap.Id)
 				{
-					case 1: Trap1Action(trap); break;
-					case 2: Trap2Action(i, trap); break;
-					case 3: Trap3Action(trap); break;
-					case 4: Trap4Action(trap); break;
-					case 5: Trap5Action(trap); break;
-					case 6: Trap6Action(trap); break;
-					case 7: Trap7Action(trap); break;
-					case 8: Trap8Action(trap); break;
+					case TrapData.MoveLift: Trap1Action(trap); break;
+					case TrapData.DownLift: Trap2Action(i, trap); break;
+					case TrapData.MoveStar: Trap3Action(trap); break;
+					case TrapData.DownStar: Trap4Action(trap); break;
+					case TrapData.LightSwitch: Trap5Action(trap); break;
+					case TrapData.Needle: Trap6Action(trap); break;
+					case TrapData.Burner: Trap7Action(trap); break;
+					case TrapData.DropHammer: Trap8Action(trap); break;
 				}
 				//画面外消滅用
 				if (trap.X > this.areaData.AreaWidth + 30) this.areaDisplay.Traps[i] = null;
@@ -2568,7 +2568,7 @@ namespace WitchTravel.Game
 			// Launches a star platform every 170 frames, with 0 power.
 			if (trap.Pattern == 170)
 			{
-				ShotState shot = new ShotState(BitmapResource.Trap.GetNumber(3), 0);
+				ShotState shot = new ShotState(BitmapResource.Trap.GetNumber(TrapData.MoveStar), 0);
 				shot.Direction = trap.Direction;
 				shot.X = trap.X;
 				shot.Y = trap.Y;
@@ -2748,7 +2748,7 @@ namespace WitchTravel.Game
 			foreach (TrapState blocks in this.areaDisplay.Traps)
 			{
 				if (blocks == null) continue;
-				if (blocks.Id == 0 || blocks.Id == 7)
+				if (blocks.Id == TrapData.BreakingBlock || blocks.Id == TrapData.Burner)
 				{
 					RectangleF blockRect = blocks.Rect;
 					if (CharaNoMoveWallCheck(trap.Rect, blockRect)) return true;
@@ -2778,7 +2778,7 @@ namespace WitchTravel.Game
 				foreach (TrapState blocks in this.areaDisplay.Traps)
 				{
 					if (blocks == null) continue;
-					if (blocks.Id == 0 || blocks.Id == 7)
+					if (blocks.Id == TrapData.BreakingBlock || blocks.Id == TrapData.Burner)
 					{
 						RectangleF blockRect = blocks.Rect;
 						if (CharaNoMoveWallCheck(chara, blockRect)) return true;
@@ -2987,14 +2987,14 @@ namespace WitchTravel.Game
 		private bool CharaAndDoorHitTest(CharacterState chara, AreaInfo.DoorObject door)
 		{
 			//見た目
-			BitmapResource br = BitmapResource.Array[29];
+			BitmapResource br = BitmapResource.Array[BitmapResource.Door];
 			//幅
 			int width = br.ShowWidth;
 			//高さ
 			int height = br.ShowHeight;
 
-			// The door's size comes from bitmap 29's display size. The goal uses bitmap 30 in the
-			// same way.
+			// The door's size comes from the door bitmap's display size. The goal uses its own
+			// bitmap in the same way.
 			RectangleF drawRect = new RectangleF(door.X, door.Y, width, height);
 			return drawRect.Intersects(this.areaDisplay.Player.BodyRect);
 		}
@@ -3007,7 +3007,7 @@ namespace WitchTravel.Game
 		private bool CharaAndGoalHitTest(CharacterState chara, AreaInfo.GoalObject goal)
 		{
 			//見た目
-			BitmapResource br = BitmapResource.Array[30];
+			BitmapResource br = BitmapResource.Array[BitmapResource.Goal];
 			//幅
 			int width = br.ShowWidth;
 			//高さ
@@ -3070,7 +3070,7 @@ namespace WitchTravel.Game
 				{
 					continue;
 				}
-				if (trap.Id == 0 || trap.Id == 7)
+				if (trap.Id == TrapData.BreakingBlock || trap.Id == TrapData.Burner)
 				{
 					// Trap ids 0 and 7 are solid like walls. The same 10 px snapping applies to
 					// them as to map walls below.
@@ -3178,9 +3178,9 @@ namespace WitchTravel.Game
 			if (!isAreaEnd)
 			{
 				//演出用の音楽を鳴らす
-				BGMPlayer.Instance.Start(2);
+				BGMPlayer.Instance.Start(BGMPlayer.StageClear);
 				//ステージ番号がチュートリアルとか-1じゃなかったら
-				if (StageClearFlag.NowStageNumber != -1)
+				if (StageClearFlag.NowStageNumber != StageClearFlag.CustomStageNumber)
 				{
 					//このステージのFlagをクリアに変更
 					StageClearFlag.Instance[StageClearFlag.NowStageNumber] = true;
@@ -3202,7 +3202,7 @@ namespace WitchTravel.Game
 			if (!isAreaEnd)
 			{
 				//演出用の音楽を鳴らす
-				BGMPlayer.Instance.Start(1);
+				BGMPlayer.Instance.Start(BGMPlayer.GameOver);
 				//名前の変更
 				title.SetText("ゲームオーバー", System.Drawing.Brushes.White);
 				//終了フラグをたてる

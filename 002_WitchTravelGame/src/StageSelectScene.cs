@@ -73,7 +73,7 @@ namespace WitchTravel.Game
         {
             base.Init();
 
-            BGMPlayer.Instance.Start(0);
+            BGMPlayer.Instance.Start(BGMPlayer.Title);
 
             this.title = new TextWriter(Display);
             this.title.SetText("ステージを選択してください", Brushes.White);

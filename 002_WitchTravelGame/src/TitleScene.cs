@@ -44,9 +44,9 @@ namespace WitchTravel.Game
         {
             base.Init();
 
-            BGMPlayer.Instance.Start(0);
+            BGMPlayer.Instance.Start(BGMPlayer.Title);
 
-            this.title = new Sprite(BitmapResource.Array[0]);
+            this.title = new Sprite(BitmapResource.Array[BitmapResource.Title]);
             this.title.X = 50;
             this.title.Y = 10;
 

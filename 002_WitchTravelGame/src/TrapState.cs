@@ -33,7 +33,7 @@ internal sealed class TrapState {
 		set {
             // Only ids 1 and 7 flip their sprite; for other traps direction is kept as data and
             // does not change the drawing.
-            if (this.Id == 1 || this.Id == 7) this.Sprite.Direction = value;
+            if (this.Id == TrapData.MoveLift || this.Id == TrapData.Burner) this.Sprite.Direction = value;
 			this.direction = value;
 		}
 	}
