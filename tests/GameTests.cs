@@ -145,13 +145,13 @@ namespace WitchTravel.Game.Tests
             stage.MoveKeyPress(Scene.MoveKey.Right);
             Assert.Equal(23f, player.X);
             stage.OkayKeyPress();
-            stage.Updata();
+            stage.Update();
             Assert.True(player.Y < 340);
             stage.CancelKeyPress();
             Assert.Equal(BitmapResource.PlayerShot.GetNumber(0), Area(stage).PlayerShot.Single().Id);
 
             player.Point = new Vector2(300, 340);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(-100f, Area(stage).ViewPointX);
         }
 
@@ -163,13 +163,13 @@ namespace WitchTravel.Game.Tests
             var player = CharacterState.Player;
             player.NowHp = 5;
             player.Point = new Vector2(area.Items[0].Item2.X, area.Items[0].Item2.Y);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(6, player.NowHp);
             Assert.Null(area.Items[0]);
 
             stage.CancelKeyPress();
             player.Point = new Vector2(area.Items[2].Item2.X, area.Items[2].Item2.Y);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(ItemData.WeaponBoomerang - 1, player.NowWeaponNum);
             Assert.Empty(area.PlayerShot);
 
@@ -192,13 +192,13 @@ namespace WitchTravel.Game.Tests
             var player = CharacterState.Player;
             player.NowHp = 2;
             player.Point = Area(stage).Enemies[0].Point;
-            stage.Updata();
+            stage.Update();
             Assert.Equal(1, player.NowHp);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(1, player.NowHp);
 
             player.NowHp = 0;
-            stage.Updata();
+            stage.Update();
             Assert.Equal("ゲームオーバー", Title(stage));
             stage.OkayKeyPress();
             Assert.IsType<StageSelectScene>(display.Scene);
@@ -211,7 +211,7 @@ namespace WitchTravel.Game.Tests
             var stage = Play(display, 0);
             var player = CharacterState.Player;
             player.Point = new Vector2(290, 401);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(player.MaxHp - 1, player.NowHp);
             Assert.NotSame(stage, display.Scene);
             Assert.Equal(new Vector2(20, 340), player.Point);
@@ -248,10 +248,10 @@ namespace WitchTravel.Game.Tests
         public void BossAreaClearsWhenItsLastEnemyIsDown()
         {
             var stage = Play(Start(), 3);
-            stage.Updata();
+            stage.Update();
             Assert.False(StageClearFlag.Instance[3]);
             foreach (var enemy in Area(stage).Enemies) enemy.NowHp = 0;
-            stage.Updata();
+            stage.Update();
             Assert.Equal("ステージクリア", Title(stage));
             Assert.True(StageClearFlag.Instance[3]);
         }
@@ -261,12 +261,12 @@ namespace WitchTravel.Game.Tests
         {
             var stage = Play(Start(), 1);
             var area = Area(stage);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(99, area.LightTime);
             area.LightTime = 0;
             var lamp = area.Traps.First(trap => trap.Id == TrapData.LightSwitch);
             CharacterState.Player.Point = new Vector2(lamp.X, lamp.Y);
-            stage.Updata();
+            stage.Update();
             Assert.Equal(100, area.LightTime);
         }
 
@@ -279,7 +279,7 @@ namespace WitchTravel.Game.Tests
             var stage = Play(display, 0);
             Assert.Equal(new[] { "bgm4.mid" }, WaitPlaying("bgm4.mid"));
             CharacterState.Player.NowHp = 0;
-            stage.Updata();
+            stage.Update();
             Assert.Equal(new[] { "bgm1.mid" }, WaitPlaying("bgm1.mid"));
         }
 

@@ -22,16 +22,16 @@ namespace WitchTravel.Config
 
         private static void Start()
         {
-            ConsoleKey player = 0;
+            ConsoleKey key = 0;
 
             Console.WriteLine("設定する項目をキーで指定してください");
             Console.WriteLine(ConsoleKey.Z + " 画面サイズの設定");
             Console.WriteLine(ConsoleKey.X + " キー設定");
             Console.WriteLine(ConsoleKey.C + " 設定をデフォルトに戻す");
             Console.WriteLine(ConsoleKey.V + " 終了");
-            player = Console.ReadKey(true).Key;
+            key = Console.ReadKey(true).Key;
 
-            switch (player)
+            switch (key)
             {
                 case ConsoleKey.Z:
                     DisplayScale();
@@ -56,7 +56,7 @@ namespace WitchTravel.Config
 
         private static void DisplayScale()
         {
-            ConsoleKey player = 0;
+            ConsoleKey key = 0;
             ConfigData config = ConfigData.Instance;
             Console.WriteLine();
             Console.WriteLine("設定する画面サイズをキーで指定してください");
@@ -64,8 +64,8 @@ namespace WitchTravel.Config
             Console.WriteLine(ConsoleKey.X + " 画面サイズ　中");
             Console.WriteLine(ConsoleKey.C + " 画面サイズ　大");
 
-            player = Console.ReadKey(true).Key;
-            switch (player)
+            key = Console.ReadKey(true).Key;
+            switch (key)
             {
                 case ConsoleKey.Z:  //小サイズ
                     SetDisplayScale("小", ConfigData.DisplaySmall);
@@ -83,9 +83,9 @@ namespace WitchTravel.Config
             }
         }
 
-        private static void SetDisplayScale(string size, float percent)
+        private static void SetDisplayScale(string size, float scale)
         {
-            ConfigData.Instance.DisplayScale = percent;
+            ConfigData.Instance.DisplayScale = scale;
             Console.WriteLine();
             Console.WriteLine("画面サイズを" + size + "にしました");
             // Every choice ends here, so the file is written after a single change and the tool
@@ -108,9 +108,9 @@ namespace WitchTravel.Config
             End();
         }
 
-        private static SharpDX.DirectInput.Key GetKey(string name)
+        private static Key GetKey(string name)
         {
-            SharpDX.DirectInput.Key getKey = 0;
+            Key key = 0;
 
             Console.Write(name + "キー　");
             KeyboardState state = keyboard.GetCurrentState();
@@ -128,10 +128,10 @@ namespace WitchTravel.Config
                 Thread.Sleep(10);
                 state = keyboard.GetCurrentState();
             }
-            getKey = state.PressedKeys[0];
-            Console.WriteLine(getKey);
+            key = state.PressedKeys[0];
+            Console.WriteLine(key);
 
-            return getKey;
+            return key;
         }
 
         private static void Reset()

@@ -57,32 +57,32 @@ namespace WitchTravel.Game
         /// <summary>
         /// 裏レベル5開放のための面数の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevelBefore = new Range(19, 33);
+        internal static readonly Range SecretLevelBefore = new Range(19, 33);
 
         /// <summary>
         /// 裏面1~3面の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevel1 = new Range(19, 22);
+        internal static readonly Range SecretLevel1 = new Range(19, 22);
 
         /// <summary>
         /// 裏面4~6面の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevel2 = new Range(22, 25);
+        internal static readonly Range SecretLevel2 = new Range(22, 25);
 
         /// <summary>
         /// 裏面7~10面の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevel3 = new Range(25, 29);
+        internal static readonly Range SecretLevel3 = new Range(25, 29);
 
         /// <summary>
         /// 裏面11~14面の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevel4 = new Range(29, 33);
+        internal static readonly Range SecretLevel4 = new Range(29, 33);
 
         /// <summary>
         /// 裏面15~17面の範囲です。
         /// </summary>
-        internal static readonly Range SercretLevel5 = new Range(33, 36);
+        internal static readonly Range SecretLevel5 = new Range(33, 36);
 
         /// <summary>
         /// ステージクリアフラグのインスタンスです。

@@ -92,10 +92,10 @@ namespace WitchTravel.Game
 		/// <summary>
 		/// 更新処理
 		/// </summary>
-		public override void Updata()
+		public override void Update()
 		{
 			//更新処理
-			base.Updata();
+			base.Update();
 
 			//明かりがついてなかったら明かり処理
 			if (!this.areaData.IsLightArea){

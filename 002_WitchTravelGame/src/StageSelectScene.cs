@@ -27,11 +27,11 @@ namespace WitchTravel.Game
         private const int normalLevel3 = 2;
         private const int normalLevel4 = 3;
         private const int normalLevel5 = 4;
-        private const int sercretLevel1 = 5;
-        private const int sercretLevel2 = 6;
-        private const int sercretLevel3 = 7;
-        private const int sercretLevel4 = 8;
-        private const int sercretLevel5 = 9;
+        private const int secretLevel1 = 5;
+        private const int secretLevel2 = 6;
+        private const int secretLevel3 = 7;
+        private const int secretLevel4 = 8;
+        private const int secretLevel5 = 9;
         private const int customLevel = 10;
 
         private TextWriter title;
@@ -51,11 +51,11 @@ namespace WitchTravel.Game
         private TextWriter[] level3Menu;
         private TextWriter[] level4Menu;
         private TextWriter[] level5Menu;
-        private TextWriter[] sercretLevel1Menu;
-        private TextWriter[] sercretLevel2Menu;
-        private TextWriter[] sercretLevel3Menu;
-        private TextWriter[] sercretLevel4Menu;
-        private TextWriter[] sercretLevel5Menu;
+        private TextWriter[] secretLevel1Menu;
+        private TextWriter[] secretLevel2Menu;
+        private TextWriter[] secretLevel3Menu;
+        private TextWriter[] secretLevel4Menu;
+        private TextWriter[] secretLevel5Menu;
         private TextWriter[] customLevelMenu;
 
         /// <summary>
@@ -96,16 +96,16 @@ namespace WitchTravel.Game
                 this.CreateNormalStageSelectMenu(StageClearFlag.Level4);
             this.level5Menu =
                 this.CreateNormalStageSelectMenu(StageClearFlag.Level5);
-            this.sercretLevel1Menu =
-                this.CreateSecretStageSelectMenu(StageClearFlag.SercretLevel1);
-            this.sercretLevel2Menu =
-                this.CreateSecretStageSelectMenu(StageClearFlag.SercretLevel2);
-            this.sercretLevel3Menu =
-                this.CreateSecretStageSelectMenu(StageClearFlag.SercretLevel3);
-            this.sercretLevel4Menu =
-                this.CreateSecretStageSelectMenu(StageClearFlag.SercretLevel4);
-            this.sercretLevel5Menu =
-                this.CreateSecretStageSelectMenu(StageClearFlag.SercretLevel5);
+            this.secretLevel1Menu =
+                this.CreateSecretStageSelectMenu(StageClearFlag.SecretLevel1);
+            this.secretLevel2Menu =
+                this.CreateSecretStageSelectMenu(StageClearFlag.SecretLevel2);
+            this.secretLevel3Menu =
+                this.CreateSecretStageSelectMenu(StageClearFlag.SecretLevel3);
+            this.secretLevel4Menu =
+                this.CreateSecretStageSelectMenu(StageClearFlag.SecretLevel4);
+            this.secretLevel5Menu =
+                this.CreateSecretStageSelectMenu(StageClearFlag.SecretLevel5);
             this.customLevelMenu = this.CreateCustomStageSelectMenu();
 
             // The jagged array is indexed by the level constants, so it lets the movement and Ok
@@ -116,11 +116,11 @@ namespace WitchTravel.Game
             this.selectStageMenu[normalLevel3] = this.level3Menu;
             this.selectStageMenu[normalLevel4] = this.level4Menu;
             this.selectStageMenu[normalLevel5] = this.level5Menu;
-            this.selectStageMenu[sercretLevel1] = this.sercretLevel1Menu;
-            this.selectStageMenu[sercretLevel2] = this.sercretLevel2Menu;
-            this.selectStageMenu[sercretLevel3] = this.sercretLevel3Menu;
-            this.selectStageMenu[sercretLevel4] = this.sercretLevel4Menu;
-            this.selectStageMenu[sercretLevel5] = this.sercretLevel5Menu;
+            this.selectStageMenu[secretLevel1] = this.secretLevel1Menu;
+            this.selectStageMenu[secretLevel2] = this.secretLevel2Menu;
+            this.selectStageMenu[secretLevel3] = this.secretLevel3Menu;
+            this.selectStageMenu[secretLevel4] = this.secretLevel4Menu;
+            this.selectStageMenu[secretLevel5] = this.secretLevel5Menu;
             this.selectStageMenu[customLevel] = this.customLevelMenu;
         }
 
@@ -154,30 +154,30 @@ namespace WitchTravel.Game
                         if (StageClearFlag.Instance[StageClearFlag.Level4.Max - 1])
                             level = "レベル5";
                         break;
-                    case sercretLevel1:
+                    case secretLevel1:
                         // Secret levels 1 to 4 all open on the same condition, a clear of stage
                         // 18, the only stage in Level5.
                         if (StageClearFlag.Instance[StageClearFlag.Level5.Max - 1])
                             level = "裏レベル1";
                         break;
-                    case sercretLevel2:
+                    case secretLevel2:
                         if (StageClearFlag.Instance[StageClearFlag.Level5.Max - 1])
                             level = "裏レベル2";
                         break;
-                    case sercretLevel3:
+                    case secretLevel3:
                         if (StageClearFlag.Instance[StageClearFlag.Level5.Max - 1])
                             level = "裏レベル3";
                         break;
-                    case sercretLevel4:
+                    case secretLevel4:
                         if (StageClearFlag.Instance[StageClearFlag.Level5.Max - 1])
                             level = "裏レベル4";
                         break;
-                    case sercretLevel5:
+                    case secretLevel5:
                         bool flag = true;
                         // Secret level 5 needs every stage from 19 up to 32 cleared, which is all
                         // of secret levels 1 to 4.
-                        for (int j = StageClearFlag.SercretLevelBefore.Min;
-                            j < StageClearFlag.SercretLevelBefore.Max;
+                        for (int j = StageClearFlag.SecretLevelBefore.Min;
+                            j < StageClearFlag.SecretLevelBefore.Max;
                             j++)
                         {
                             if (!StageClearFlag.Instance[j])
@@ -264,7 +264,7 @@ namespace WitchTravel.Game
 
                 // In secret levels 1 to 4 each stage opens on the clear of stage 18, the first
                 // stage of Level5, not on the stage before it.
-                if (range != StageClearFlag.SercretLevel5)
+                if (range != StageClearFlag.SecretLevel5)
                 {
                     if (!StageClearFlag.Instance[
                         StageClearFlag.Level5.GetNumber(0)])
@@ -360,20 +360,20 @@ namespace WitchTravel.Game
                 case normalLevel5:
                     this.DrawLevelMenu(dc, this.level5Menu);
                     break;
-                case sercretLevel1:
-                    this.DrawLevelMenu(dc, this.sercretLevel1Menu);
+                case secretLevel1:
+                    this.DrawLevelMenu(dc, this.secretLevel1Menu);
                     break;
-                case sercretLevel2:
-                    this.DrawLevelMenu(dc, this.sercretLevel2Menu);
+                case secretLevel2:
+                    this.DrawLevelMenu(dc, this.secretLevel2Menu);
                     break;
-                case sercretLevel3:
-                    this.DrawLevelMenu(dc, this.sercretLevel3Menu);
+                case secretLevel3:
+                    this.DrawLevelMenu(dc, this.secretLevel3Menu);
                     break;
-                case sercretLevel4:
-                    this.DrawLevelMenu(dc, this.sercretLevel4Menu);
+                case secretLevel4:
+                    this.DrawLevelMenu(dc, this.secretLevel4Menu);
                     break;
-                case sercretLevel5:
-                    this.DrawLevelMenu(dc, this.sercretLevel5Menu);
+                case secretLevel5:
+                    this.DrawLevelMenu(dc, this.secretLevel5Menu);
                     break;
                 case customLevel:
                     this.DrawLevelMenu(dc, this.customLevelMenu);
@@ -520,20 +520,20 @@ namespace WitchTravel.Game
                         case normalLevel5:
                             range = StageClearFlag.Level5;
                             break;
-                        case sercretLevel1:
-                            range = StageClearFlag.SercretLevel1;
+                        case secretLevel1:
+                            range = StageClearFlag.SecretLevel1;
                             break;
-                        case sercretLevel2:
-                            range = StageClearFlag.SercretLevel2;
+                        case secretLevel2:
+                            range = StageClearFlag.SecretLevel2;
                             break;
-                        case sercretLevel3:
-                            range = StageClearFlag.SercretLevel3;
+                        case secretLevel3:
+                            range = StageClearFlag.SecretLevel3;
                             break;
-                        case sercretLevel4:
-                            range = StageClearFlag.SercretLevel4;
+                        case secretLevel4:
+                            range = StageClearFlag.SecretLevel4;
                             break;
-                        case sercretLevel5:
-                            range = StageClearFlag.SercretLevel5;
+                        case secretLevel5:
+                            range = StageClearFlag.SecretLevel5;
                             break;
                     }
 

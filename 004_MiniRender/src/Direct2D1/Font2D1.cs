@@ -18,21 +18,21 @@ namespace MiniRender.Direct2D1
         {
             // The size is in device-independent units (1/96 inch), so text scales with the
             // renderer's DPI.
-            TF = new SharpDX.DirectWrite.TextFormat(render.DXWriteFactory, name, size);
+            TextFormat = new SharpDX.DirectWrite.TextFormat(render.DXWriteFactory, name, size);
             Name = name; Size = size;
         }
 
         // Dispose
         public void Dispose()
         {
-            TF.Dispose();
+            TextFormat.Dispose();
         }
 
         /// <summary>
         /// フォント定義
         /// </summary>
         SharpDX.DirectWrite.TextFormat textFormat;
-        internal SharpDX.DirectWrite.TextFormat TF { get => textFormat; private set => textFormat = value; }
+        internal SharpDX.DirectWrite.TextFormat TextFormat { get => textFormat; private set => textFormat = value; }
 
         /// <summary>
         /// フォント名

@@ -86,7 +86,7 @@ namespace MiniRender.Direct2D1
         {
             SetAntialias(antialias);
             Render.Transform = matrix;
-            Render.DrawText(text, font.TF, renderArea, brush.Brush);
+            Render.DrawText(text, font.TextFormat, renderArea, brush.Brush);
         }
 
         public void DrawRectangle(SharpDX.RectangleF rect, Brush2D1 brush, float lineWidth, SharpDX.Matrix3x2 matrix, bool antialias = false)

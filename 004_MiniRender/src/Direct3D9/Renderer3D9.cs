@@ -31,7 +31,7 @@ namespace MiniRender.Direct3D9
         /// Builds a windowed back buffer of the given size with a 16-bit depth buffer. A back
         /// buffer count of 0 leaves the count to Direct3D, which treats it as one.
         /// </summary>
-        public Renderer3D9(Size2 bufferSize, IntPtr windowHadle)
+        public Renderer3D9(Size2 bufferSize, IntPtr windowHandle)
         {
             PresentParameters pp = new PresentParameters
             {
@@ -45,7 +45,7 @@ namespace MiniRender.Direct3D9
                 Windowed = true,
                 BackBufferWidth = bufferSize.Width,
                 BackBufferHeight = bufferSize.Height,
-                DeviceWindowHandle = windowHadle
+                DeviceWindowHandle = windowHandle
             };
 
             Init(pp);

@@ -76,25 +76,25 @@ namespace WitchTravel.GUI {
 		/// fire once per press.
 		/// </summary>
 		private void KeyEvent() {
-			var key = keyboard.GetCurrentState();
+			var state = keyboard.GetCurrentState();
 			var config = Config.ConfigData.Instance;
 			// Vertical and horizontal are checked separately, so a diagonal fires two MoveKeyPress
 			// calls in one frame and PressMoveKey ends as the horizontal key.
 			if (moveKeyDelay == 0) {
-				if (key.IsPressed(config.UpKey)) {
+				if (state.IsPressed(config.UpKey)) {
 					Scene.PressMoveKey = Scene.MoveKey.Up;
 					Scene.MoveKeyPress(Scene.MoveKey.Up);
 					moveKeyDelay = Scene.KeyDelay;
-				} else if (key.IsPressed(config.DownKey)) {
+				} else if (state.IsPressed(config.DownKey)) {
 					Scene.PressMoveKey = Scene.MoveKey.Down;
 					Scene.MoveKeyPress(Scene.MoveKey.Down);
 					moveKeyDelay = Scene.KeyDelay;
 				}
-				if (key.IsPressed(config.LeftKey)) {
+				if (state.IsPressed(config.LeftKey)) {
 					Scene.PressMoveKey = Scene.MoveKey.Left;
 					Scene.MoveKeyPress(Scene.MoveKey.Left);
 					moveKeyDelay = Scene.KeyDelay;
-				} else if (key.IsPressed(config.RightKey)) {
+				} else if (state.IsPressed(config.RightKey)) {
 					Scene.PressMoveKey = Scene.MoveKey.Right;
 					Scene.MoveKeyPress(Scene.MoveKey.Right);
 					moveKeyDelay = Scene.KeyDelay;
@@ -106,16 +106,16 @@ namespace WitchTravel.GUI {
 			if (moveKeyDelay < 0) moveKeyDelay = 0;
 			// Edge-triggered: the flag stays set until the key is released, so holding it sends
 			// one event.
-			if (key.IsPressed(config.OkayKey) && !isOkayKeyPress) {
+			if (state.IsPressed(config.OkayKey) && !isOkayKeyPress) {
 				isOkayKeyPress = true;
 				Scene.OkayKeyPress();
-			} else if (key.IsPressed(config.OkayKey) == false) {
+			} else if (state.IsPressed(config.OkayKey) == false) {
 				isOkayKeyPress = false;
 			}
-			if (key.IsPressed(config.CancelKey) && !isCancelKeyPress) {
+			if (state.IsPressed(config.CancelKey) && !isCancelKeyPress) {
 				isCancelKeyPress = true;
 				Scene.CancelKeyPress();
-			} else if (key.IsPressed(config.CancelKey) == false) {
+			} else if (state.IsPressed(config.CancelKey) == false) {
 				isCancelKeyPress = false;
 			}
 		}
@@ -129,7 +129,7 @@ namespace WitchTravel.GUI {
 			// update.
 			Draw();
 			KeyEvent();
-			Scene.Updata();
+			Scene.Update();
 		}
 
 		///説明

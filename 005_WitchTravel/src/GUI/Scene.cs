@@ -58,7 +58,7 @@ namespace WitchTravel.GUI {
 		/// <summary>
 		/// 継承先で、このシーンの状態を更新する処理を書く。
 		/// </summary>
-		public virtual void Updata() { }
+		public virtual void Update() { }
 
 		///説明
 		/// <summary>

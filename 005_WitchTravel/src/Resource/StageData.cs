@@ -99,9 +99,9 @@ namespace WitchTravel.Resource {
 			var tempArray = new StageData[length];
 			// Disposing the reader also disposes the stream, so the caller's using only disposes
 			// it again.
-			using (var stream1 = ResourceLoader.CreateDataReader(stream)) {
+			using (var reader = ResourceLoader.CreateDataReader(stream)) {
 				for (int i = 0; i < tempArray.Length; i++) {
-					var str = stream1.ReadLine().Split(ResourceLoader.Comma);
+					var str = reader.ReadLine().Split(ResourceLoader.Comma);
 					tempArray[i] = new StageData(str);
 				}
 			}
