@@ -22,14 +22,12 @@ namespace WitchTravel.Config
 
         private static void Start()
         {
-            ConsoleKey key = 0;
-
             Console.WriteLine("設定する項目をキーで指定してください");
             Console.WriteLine(ConsoleKey.Z + " 画面サイズの設定");
             Console.WriteLine(ConsoleKey.X + " キー設定");
             Console.WriteLine(ConsoleKey.C + " 設定をデフォルトに戻す");
             Console.WriteLine(ConsoleKey.V + " 終了");
-            key = Console.ReadKey(true).Key;
+            ConsoleKey key = Console.ReadKey(true).Key;
 
             switch (key)
             {
@@ -56,7 +54,6 @@ namespace WitchTravel.Config
 
         private static void DisplayScale()
         {
-            ConsoleKey key = 0;
             ConfigData config = ConfigData.Instance;
             Console.WriteLine();
             Console.WriteLine("設定する画面サイズをキーで指定してください");
@@ -64,7 +61,7 @@ namespace WitchTravel.Config
             Console.WriteLine(ConsoleKey.X + " 画面サイズ　中");
             Console.WriteLine(ConsoleKey.C + " 画面サイズ　大");
 
-            key = Console.ReadKey(true).Key;
+            ConsoleKey key = Console.ReadKey(true).Key;
             switch (key)
             {
                 case ConsoleKey.Z:  //小サイズ
@@ -110,8 +107,6 @@ namespace WitchTravel.Config
 
         private static Key GetKey(string name)
         {
-            Key key = 0;
-
             Console.Write(name + "キー　");
             KeyboardState state = keyboard.GetCurrentState();
             // Wait until every key is released, so a key still held from the previous prompt or
@@ -128,7 +123,7 @@ namespace WitchTravel.Config
                 Thread.Sleep(10);
                 state = keyboard.GetCurrentState();
             }
-            key = state.PressedKeys[0];
+            Key key = state.PressedKeys[0];
             Console.WriteLine(key);
 
             return key;

@@ -104,9 +104,7 @@ namespace WitchTravel.Game
         {
             get
             {
-                bool result = this.array[index];
-
-                return result;
+                return this.array[index];
             }
 
             set

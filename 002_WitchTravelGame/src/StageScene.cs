@@ -663,7 +663,7 @@ namespace WitchTravel.Game
 				ShotState shot = this.areaDisplay.EnemyShot[i];
 				// HasCheck marks a bomb that an enemy is still carrying. It is kept in the list
 				// but not moved or tested until released.
-				if (shot.HasCheck == true)
+				if (shot.HasCheck)
 				{
 					continue;
 				}
@@ -1843,10 +1843,10 @@ namespace WitchTravel.Game
 			//敵がプレイヤーより下にいる場合は
 			if (chara.Y > enemy.Y + 30 &&
 				chara.BodyRect.X > enemy.BodyRect.X)
-				removeF = (chara.BodyRect.X < enemy.BodyRect.X + enemy.BodyRect.Width - 10) ? false : true;
+				removeF = !(chara.BodyRect.X < enemy.BodyRect.X + enemy.BodyRect.Width - 10);
 			else removeF = true;
 			//吐く
-			if (removeF == false)
+			if (!removeF)
 			{
 				enemy.ShotDelay++;
 				if (enemy.ShotDelay == 25)
@@ -2446,7 +2446,6 @@ namespace WitchTravel.Game
 
 		private void TrapAction()
 		{
-			CharacterState player = this.areaDisplay.Player;
 			for (int i = 0; i < this.areaDisplay.Traps.Length; i++)
 			{
 				TrapState trap = this.areaDisplay.Traps[i];
@@ -2561,7 +2560,6 @@ namespace WitchTravel.Game
 		/// <param name="trap"></param>
 		private void Trap3Action(TrapState trap)
 		{
-			CharacterState player = this.areaDisplay.Player;
 			//プレイヤー去ったら判定
 			trap.Sprite.ShowNumber = -1;
 			trap.Pattern++;

@@ -299,9 +299,7 @@ namespace WitchTravel.Game
             TextWriter[] result = new TextWriter[StageData.CustomArray.Count];
             for (int i = 0; i < result.Length; i++)
             {
-                string name = null;
-
-                name = StageData.CustomArray[i].Name;
+                string name = StageData.CustomArray[i].Name;
 
                 result[i] = new TextWriter(Display);
                 result[i].SetText(name, Brushes.White);

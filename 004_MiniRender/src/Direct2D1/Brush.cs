@@ -307,10 +307,7 @@ namespace MiniRender.Direct2D1
             {
                 // Only Linear counts as anti-aliased; every other interpolation mode reads back as
                 // false.
-                if (Antialias == BitmapInterpolationMode.Linear)
-                    return true;
-                else
-                    return false;
+                return Antialias == BitmapInterpolationMode.Linear;
             }
             set
             {

@@ -68,10 +68,10 @@ namespace MiniRender.Direct3D9
                 // Rewinds to the start because constructing the Bitmap moved the stream's
                 // position.
                 stream.Position = 0;
-                Texture = unchecked(SharpDX.Direct3D9.Texture.FromStream(render.Device, stream,
+                Texture = SharpDX.Direct3D9.Texture.FromStream(render.Device, stream,
                     width, height, 0, SharpDX.Direct3D9.Usage.None, SharpDX.Direct3D9.Format.A16B16G16R16,
                     SharpDX.Direct3D9.Pool.Managed,
-                    SharpDX.Direct3D9.Filter.Default, SharpDX.Direct3D9.Filter.Default, 0));
+                    SharpDX.Direct3D9.Filter.Default, SharpDX.Direct3D9.Filter.Default, 0);
                 // Size records the source image's pixel size, which can differ from the texture's
                 // actual size if the device adjusts it.
                 Size = new SharpDX.Size2(width, height);

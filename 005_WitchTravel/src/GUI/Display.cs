@@ -109,13 +109,13 @@ namespace WitchTravel.GUI {
 			if (state.IsPressed(config.OkayKey) && !isOkayKeyPress) {
 				isOkayKeyPress = true;
 				Scene.OkayKeyPress();
-			} else if (state.IsPressed(config.OkayKey) == false) {
+			} else if (!state.IsPressed(config.OkayKey)) {
 				isOkayKeyPress = false;
 			}
 			if (state.IsPressed(config.CancelKey) && !isCancelKeyPress) {
 				isCancelKeyPress = true;
 				Scene.CancelKeyPress();
-			} else if (state.IsPressed(config.CancelKey) == false) {
+			} else if (!state.IsPressed(config.CancelKey)) {
 				isCancelKeyPress = false;
 			}
 		}

@@ -75,7 +75,6 @@ namespace WitchTravel.GUI
 			Vector2 vector = new Vector2(this.X + offsetX, this.Y + offsetY);
 			// Frames are stacked vertically in the image, so frame n starts n*Height pixels down.
 			RectangleF frame = new RectangleF(0, this.Height * this.ShowNumber, this.Width, this.Height);
-			Matrix3x2 matrix = new Matrix3x2();
 			int flip = 0;
 
 			// The position is truncated to whole pixels so that edges stay sharp and do not blur
@@ -93,7 +92,7 @@ namespace WitchTravel.GUI
 			}
 			// Mirroring about the sprite's center turns it in place; a scale of -1 on X makes it
 			// face left. Height/2 uses integer division.
-			matrix = Matrix3x2.Scaling(flip, 1, new Vector2(vector.X + (this.Width / 2), vector.Y + (this.Height / 2)));
+			Matrix3x2 matrix = Matrix3x2.Scaling(flip, 1, new Vector2(vector.X + (this.Width / 2), vector.Y + (this.Height / 2)));
 			render.DrawBitmap(image, vector, frame, matrix, 1f, false);
 		}
 

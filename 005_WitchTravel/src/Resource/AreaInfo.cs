@@ -128,9 +128,8 @@ namespace WitchTravel.Resource
                     // With no resolver, external DTDs and entities in the map file are not
                     // fetched.
                     xml.XmlResolver = null;
-                    XmlNode rootNode = null;
                     xml.Load(stream);
-                    rootNode = xml["map"];
+                    XmlNode rootNode = xml["map"];
 
                     AreaPropertyInit(rootNode);
                     BackDataInit(rootNode);

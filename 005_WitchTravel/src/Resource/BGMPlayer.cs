@@ -76,9 +76,8 @@ namespace WitchTravel.Resource {
 		}
 
 		private void ErrorCheck(int num) {
-			var range = BGMRange;
-			if (range.Min > num) throw new System.ArgumentException("BGMの番号が" + range.Min + "未満です");
-			if (range.Max <= num) throw new System.ArgumentException("BGMの番号が" + range.Max + "以上です");
+			if (BGMRange.Min > num) throw new System.ArgumentException("BGMの番号が" + BGMRange.Min + "未満です");
+			if (BGMRange.Max <= num) throw new System.ArgumentException("BGMの番号が" + BGMRange.Max + "以上です");
 		}
 
 		///説明
@@ -116,7 +115,7 @@ namespace WitchTravel.Resource {
 				bgmNumber = StopNumber;
 				// Turned off before Kill so the Exited handler does not restart the track.
 				exe.EnableRaisingEvents = false;
-				exe.Kill(); ;
+				exe.Kill();
 			}
 		}
 	}

@@ -7,7 +7,6 @@ namespace WitchTravel.Resource {
 
 		// 関数
 		internal static System.IO.Stream CreateEmbedResourceLoader(string folder, string name) {
-			var assembly = ResourceLoader.assembly;
 			// The manifest name joins namespace, folder and file with dots;
 			// GetManifestResourceStream returns null when no resource has that name.
 			return assembly.GetManifestResourceStream("WitchTravel.Resource.内部リソース." + folder + "." + name);
