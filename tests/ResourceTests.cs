@@ -17,7 +17,7 @@ namespace WitchTravel.Resource.Tests
             Assert.Equal(26, EnemyData.Array.Count);
             Assert.Equal("オトナ・ブラスター", EnemyData.Array[EnemyData.BossDemon].Name);
             Assert.Equal(7, ItemData.Array.Count);
-            Assert.Equal("ハート", ItemData.Array[ItemData.Heel].Name);
+            Assert.Equal("ハート", ItemData.Array[ItemData.Heal].Name);
             Assert.Equal(9, TrapData.Array.Count);
             Assert.Equal("照明スイッチ", TrapData.Array[TrapData.LightSwitch].Name);
             Assert.Equal(36, StageData.Array.Count);

@@ -177,7 +177,7 @@ namespace WitchTravel.Game
 					//設置場所を空にする
 					this.areaDisplay.Items[i] = null;
 					//HPを回復
-					if (item.Item1 == ItemData.Heel)
+					if (item.Item1 == ItemData.Heal)
 					{
 						this.areaDisplay.Player.NowHp++;
 					}

@@ -11,7 +11,7 @@ namespace WitchTravel.Resource {
 		/// <summary>
 		/// ハートアイテムの定数値
 		/// </summary>
-		public const int Heel = 0; // 配列と対応している必要がある
+		public const int Heal = 0; // 配列と対応している必要がある
 		///説明
 		/// <summary>
 		/// 武器アイテム：通常
