@@ -144,16 +144,16 @@ namespace WitchTravel.Game
 		private void MapScroll(CharacterState chara)
 		{
 			//横をスクロールさせるかどうか
-			if(chara.X>200&&chara.X<this.areaData.AreaWidth-200){
+			if(chara.X>AreaDisplay.ViewCenterX&&chara.X<this.areaData.AreaWidth-AreaDisplay.ViewCenterX){
 				// The view follows the player only while they are more than 200 px from each edge.
 				// Example: X=500 gives ViewPointX -300, keeping the player 200 px from the view's
 				// left.
-				areaDisplay.ViewPointX = chara.X*(-1)+200;
+				areaDisplay.ViewPointX = chara.X*(-1)+AreaDisplay.ViewCenterX;
 			}
 			//縦をスクロールさせるかどうか
-			if (chara.Y > 200 && chara.Y < this.areaData.AreaHeight - 200)
+			if (chara.Y > AreaDisplay.ViewCenterY && chara.Y < this.areaData.AreaHeight - AreaDisplay.ViewCenterY)
 			{
-				areaDisplay.ViewPointY = chara.Y * (-1) + 200;
+				areaDisplay.ViewPointY = chara.Y * (-1) + AreaDisplay.ViewCenterY;
 			}
 		}
 		#endregion
